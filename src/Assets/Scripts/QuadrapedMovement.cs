@@ -96,7 +96,7 @@ public class QuadrapedMovement : MonoBehaviour {
 
 			float angleInRad = Mathf.Acos( angle );
 
-			angle = angle * 180 / Mathf.PI;
+			angle = angleInRad * 180 / Mathf.PI;
 
 			if( angle < maxFenceClearAngle ) {
 				GetComponent<SpriteRenderer>().sprite = jumpingSprite;
