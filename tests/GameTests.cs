@@ -71,6 +71,9 @@ public class GameTests {
 		sheep.velocity = new Vector2( 6, 0 );
 		Host.Run( 1 );
 		Assert.Contains( "Sheep plays footStep", sounds.ToString() );
+		sheep.rotation = 630;
+		Host.Run( 0.02f );
+		Assert.InRange( sheep.rotation, 625, 635 );
 	}
 
 	[Fact]

@@ -47,10 +47,10 @@ public class QuadrapedMovement : MonoBehaviour {
 
 		float angleFromDown = Mathf.Atan2(rigidbody2D.velocity.y, rigidbody2D.velocity.x) * 180 / Mathf.PI - 90 - rigidbody2D.rotation;
 
-		if( angleFromDown > 180 ) {
+		while( angleFromDown > 180 ) {
 			angleFromDown -= 360;
 		}
-		if( angleFromDown < -180 ) {
+		while( angleFromDown < -180 ) {
 			angleFromDown += 360;
 		}
 
