@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class EventServer : MonoBehaviour {
 	void StartDog() {
-		GameObject devObj = GameObject.Find( "Doge" );
+		GameObject doge = GameObject.Find( "Doge" );
 
-		devObj.SendMessage( "StartRunning" );
+		doge.SendMessage( "StartRunning" );
 	}
 
 	// Use this for initialization
