@@ -66,10 +66,10 @@ public class Doge : MonoBehaviour {
 
 			if( remainingPoints > 0 ) {
 				Vector3 waypoint3d = handler.pathPoints[currentPointToReach];
-				Vector2 waypoint2d = new Vector2( waypoint3d.x, handler.pathPoints[currentPointToReach].y);
+				Vector2 waypoint2d = new Vector2( waypoint3d.x, waypoint3d.y);
 				Vector2 vectorFromWaypoint = waypoint2d - rigidbody2D.position;
 
-				float decayMultiple = (float)(remainingPoints) / (float)(decayPoints);
+				float decayMultiple = (float)remainingPoints / decayPoints;
 
 				if( decayMultiple > 1 ) {
 					decayMultiple = 1;
