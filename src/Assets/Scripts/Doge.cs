@@ -67,7 +67,7 @@ public class Doge : MonoBehaviour {
 			if( remainingPoints > 0 ) {
 				Vector3 waypoint3d = handler.pathPoints[currentPointToReach];
 				Vector2 waypoint2d = new Vector2( waypoint3d.x, waypoint3d.y);
-				Vector2 vectorFromWaypoint = waypoint2d - rigidbody2D.position;
+				Vector2 vectorToWaypoint = waypoint2d - rigidbody2D.position;
 
 				float decayMultiple = (float)remainingPoints / decayPoints;
 
@@ -75,9 +75,9 @@ public class Doge : MonoBehaviour {
 					decayMultiple = 1;
 				}
 
-				rigidbody2D.velocity = (vectorFromWaypoint.normalized * maxSpeed * decayMultiple);
+				rigidbody2D.velocity = (vectorToWaypoint.normalized * maxSpeed * decayMultiple);
 
-				if( vectorFromWaypoint.magnitude < minDistToWaypoint ) {
+				if( vectorToWaypoint.magnitude < minDistToWaypoint ) {
 					currentPointToReach += 1;
 				}
 			}
