@@ -59,9 +59,7 @@ public class SheepBrain : MonoBehaviour {
 			float dogVel = Vector2.Dot( vectorFromDog.normalized, other.rigidbody2D.velocity );
 
 			if( sheepVel < dogVel + minSpeedToFlock ) {
-				Vector3 newVelocity = vectorFromDog.normalized * minSpeedToFlock + other.rigidbody2D.velocity * (1-mixValue) + rigidbody2D.velocity * mixValue;
-
-				rigidbody2D.velocity = newVelocity;
+				rigidbody2D.velocity = vectorFromDog.normalized * minSpeedToFlock + other.rigidbody2D.velocity * (1-mixValue) + rigidbody2D.velocity * mixValue;
 			}
 		}
 		else if( other.name == "Sheep" ) {
