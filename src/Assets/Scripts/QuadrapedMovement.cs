@@ -92,11 +92,11 @@ public class QuadrapedMovement : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D other) {
 		if( IsFence( other.name ) ) {
-			float angle = Mathf.Abs( Vector2.Dot( rigidbody2D.transform.up, other.rigidbody2D.transform.up ) );
+			float cosAngle = Mathf.Abs( Vector2.Dot( rigidbody2D.transform.up, other.rigidbody2D.transform.up ) );
 
-			float angleInRad = Mathf.Acos( angle );
+			float angleInRad = Mathf.Acos( cosAngle );
 
-			angle = angleInRad * 180 / Mathf.PI;
+			float angle = angleInRad * 180 / Mathf.PI;
 
 			if( angle < maxFenceClearAngle ) {
 				GetComponent<SpriteRenderer>().sprite = jumpingSprite;
