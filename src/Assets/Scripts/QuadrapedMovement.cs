@@ -45,18 +45,18 @@ public class QuadrapedMovement : MonoBehaviour {
 
 		Vector2 projectedVelocity = dirVec * velAlongDir;
 
-		float angleFromDown = Mathf.Atan2(rigidbody2D.velocity.y, rigidbody2D.velocity.x) * 180 / Mathf.PI - 90 - rigidbody2D.rotation;
+		float angleFromUp = Mathf.Atan2(rigidbody2D.velocity.y, rigidbody2D.velocity.x) * 180 / Mathf.PI - 90 - rigidbody2D.rotation;
 
-		while( angleFromDown > 180 ) {
-			angleFromDown -= 360;
+		while( angleFromUp > 180 ) {
+			angleFromUp -= 360;
 		}
-		while( angleFromDown < -180 ) {
-			angleFromDown += 360;
+		while( angleFromUp < -180 ) {
+			angleFromUp += 360;
 		}
 
 		rigidbody2D.velocity = projectedVelocity;
 
-		float percentTurnRight = angleFromDown / 180;
+		float percentTurnRight = angleFromUp / 180;
 
 		if( percentTurnRight > 0.1 ) {
 			percentTurnRight = 1;
